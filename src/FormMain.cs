@@ -1,0 +1,8 @@
+using System.Windows.Forms;
+
+namespace Velrotor
+{
+  public partial class FormMain : Form
+  {
+  }
+}
