@@ -1,8 +1,48 @@
+using System;
+using System.Data;
+using System.Drawing;
 using System.Windows.Forms;
+using RJCP.IO.Ports;
+using Serilog;
 
 namespace Velrotor
 {
   public partial class FormMain : Form
   {
+    private SerialPortStream _serialPort;
+    private dynamic dataSetup;
+    private DataTable dataTable = CreateTable();
+    private string activeCsvFile;
+    private int connectedTry;
+
+    public FormMain()
+    {
+      InitializeComponent();
+      cmbSerialPorts.Items.AddRange(SerialPortStream.GetPortNames());
+    }
+
+    /// <summary>
+    /// Ouvre le port du boîtier et lance la supervision
+    /// </summary>
+    private void Connect(string portName)
+    {
+      Log.Information("Connexion au port " + portName);
+      _serialPort = new SerialPortStream(portName, 115200);
+      _serialPort.ReadTimeout = 1000;
+      _serialPort.Open();
+
+      btnConnexion.Text = "Déconnexion";
+      btnConnexion.BackColor = Color.OliveDrab;
+      cmbSerialPorts.Enabled = false;
+      btnCsv.Enabled = true;
+      btnLogCsv.Enabled = true;
+
+      timerSupervision.Start();
+      timerConnected.Start();
+      timerUiGraphiques.Start();
+      // les réglages disent quelles options le boîtier utilise (boutons de mode) ;
+      // sans réponse, Disconnect arrête les timers
+      SetUiReglages();
+    }
   }
 }

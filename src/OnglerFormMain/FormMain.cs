@@ -6,7 +6,6 @@ using System.Data;
 using System.IO.Ports;
 using System.Threading.Tasks;
 using System.Windows.Forms;
-using static System.Text.Encoding;
 using Microsoft.VisualBasic.FileIO;
 using System.Collections.Generic;
 using System.IO;
