@@ -134,6 +134,7 @@ namespace Velrotor
       btnConnexion.Size = new Size(110, 25);
       btnConnexion.Text = "Connexion";
       btnConnexion.UseVisualStyleBackColor = false;
+      btnConnexion.Click += new EventHandler(BtnConnexion_Click);
       tabControl1.Controls.Add(tabPageSupervision);
       tabControl1.Controls.Add(tabPageReglages);
       tabControl1.Controls.Add(tabPageGraphiques);
@@ -141,6 +142,7 @@ namespace Velrotor
       tabControl1.Name = "tabControl1";
       tabControl1.SelectedIndex = 0;
       tabControl1.Size = new Size(776, 400);
+      tabControl1.SelectedIndexChanged += new EventHandler(TabControl1_SelectedIndexChanged);
       tabPageSupervision.Controls.Add(label1);
       tabPageSupervision.Controls.Add(label2);
       tabPageSupervision.Controls.Add(label3);
@@ -518,6 +520,7 @@ namespace Velrotor
       btnParametresActuels.Name = "btnParametresActuels";
       btnParametresActuels.Size = new Size(130, 25);
       btnParametresActuels.Text = "Paramètres actuels";
+      btnParametresActuels.Click += new EventHandler(BtnParametresActuels_Click);
       btnResetUsine.Enabled = false;
       btnResetUsine.Location = new Point(160, 320);
       btnResetUsine.Name = "btnResetUsine";

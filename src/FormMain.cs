@@ -44,5 +44,45 @@ namespace Velrotor
       // sans réponse, Disconnect arrête les timers
       SetUiReglages();
     }
+
+    private void BtnConnexion_Click(object sender, EventArgs e)
+    {
+      if (_serialPort != null && _serialPort.IsOpen)
+      {
+        Log.Information("Déconnexion du port " + _serialPort.PortName);
+        _serialPort.Close();
+        timerSupervision.Stop();
+        timerConnected.Stop();
+        timerUiGraphiques.Stop();
+        btnConnexion.Text = "Connexion";
+        btnConnexion.BackColor = Color.LightSlateGray;
+        cmbSerialPorts.Enabled = true;
+        btnCsv.Enabled = false;
+        btnLogCsv.Enabled = false;
+      }
+      else if (cmbSerialPorts.SelectedIndex > -1)
+      {
+        try
+        {
+          Connect(cmbSerialPorts.SelectedItem.ToString());
+        }
+        catch (Exception ex)
+        {
+          Log.Error("Connexion impossible : " + ex.Message);
+          MessageBox.Show("Connexion impossible au port " + cmbSerialPorts.SelectedItem + "\n" + ex.Message, "Information Sysaria");
+        }
+      }
+    }
+
+    private void TabControl1_SelectedIndexChanged(object sender, EventArgs e)
+    {
+      if (tabControl1.SelectedTab == tabPageReglages)
+        SetUiReglages();
+    }
+
+    private void BtnParametresActuels_Click(object sender, EventArgs e)
+    {
+      SetUiReglages();
+    }
   }
 }

@@ -491,6 +491,7 @@ namespace Velrotor
                     {
                         Disconnect("Pb au moment du contrôle de connexion : pas de réponse du boîtier");
                         connectedTry = 0;
+                        Reconnect();
                     }
             }
         }
