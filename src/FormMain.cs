@@ -84,5 +84,27 @@ namespace Velrotor
     {
       SetUiReglages();
     }
+
+    private async void BtnCsv_Click(object sender, EventArgs e)
+    {
+      btnCsv.Enabled = false;
+      btnLogCsv.Enabled = false;
+      btnLoadData.Enabled = false;
+      await UploadCsvAsync();
+    }
+
+    private async void BtnLogCsv_Click(object sender, EventArgs e)
+    {
+      btnCsv.Enabled = false;
+      btnLogCsv.Enabled = false;
+      btnLoadData.Enabled = false;
+      timerUiGraphiques.Stop();
+      await UploadLogCsvAsync();
+    }
+
+    private void BtnLoadData_Click(object sender, EventArgs e)
+    {
+      DisplayGraph(OpenFile());
+    }
   }
 }
