@@ -7,7 +7,6 @@ using System.Linq;
 using System.Reflection;
 using System.Runtime.ExceptionServices;
 using System.Threading;
-using System.Threading.Tasks;
 using System.Windows.Forms;
 using Xunit;
 
@@ -88,39 +87,23 @@ namespace Velrotor.Tests
       return (T)owner.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
     }
 
-    public static object Call(object owner, string method, params object[] args)
-    {
-      return owner.GetType().GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static).Invoke(owner, args);
-    }
-
     // le dernier dialogue répondu : Mono le garde visible un moment après sa réponse
     private static Form answered;
 
-    // répond au prochain dialogue modal (boîte de message, choix de fichier) dès qu'il s'ouvre ; guetté depuis
-    // un autre fil, car Mono ne déclenche pas les autres timers pendant un dialogue ouvert par un timer
+    // répond au prochain dialogue modal (boîte de message, choix de fichier) dès qu'il s'ouvre
     public static void OnDialog(Action<Form> answer)
     {
-      Task.Run(() =>
+      var timer = new System.Windows.Forms.Timer { Interval = 100 };
+      timer.Tick += (s, e) =>
       {
-        for (int i = 0; i < 200; i++)
-        {
-          Thread.Sleep(100);
-          Form dialog = null;
-          try
-          {
-            dialog = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Modal && f.Visible && f != answered);
-          }
-          catch (InvalidOperationException)
-          {
-          }
-          if (dialog != null)
-          {
-            answered = dialog;
-            dialog.BeginInvoke(answer, dialog);
-            return;
-          }
-        }
-      });
+        Form dialog = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Modal && f.Visible && f != answered);
+        if (dialog == null)
+          return;
+        timer.Dispose();
+        answered = dialog;
+        answer(dialog);
+      };
+      timer.Start();
     }
 
     // le dialogue de fichier de Mono : la dernière ComboBox est le nom du fichier
