@@ -17,15 +17,13 @@ namespace RJCP.IO.Ports
     private UnixStream stream;
     private int fd = -1;
 
+    /// <summary>La vitesse est celle que socat donne au pseudo-terminal : baud n'est pas appliqué.</summary>
     public SerialPortStream(string port, int baud)
     {
       PortName = port;
-      BaudRate = baud;
     }
 
     public string PortName { get; }
-
-    public int BaudRate { get; }
 
     /// <summary>Délai de lecture en ms, -1 pour attendre sans fin.</summary>
     public int ReadTimeout { get; set; } = -1;
