@@ -24,6 +24,7 @@ namespace System.Windows.Forms.DataVisualization.Charting
     private Rectangle plot;
     private double x0, x1, y0, y1, z0, z1;
     private Point? selectionStart, selectionEnd;
+    private bool bound;
 
     public Chart()
     {
@@ -45,6 +46,7 @@ namespace System.Windows.Forms.DataVisualization.Charting
     /// <summary>Remplit les points de chaque série depuis les colonnes X et Y de DataSource.</summary>
     public void DataBind()
     {
+      bound = true;
       foreach (Series series in Series)
       {
         series.Points.Clear();
@@ -126,7 +128,9 @@ namespace System.Windows.Forms.DataVisualization.Charting
 
     private void Draw(Graphics g, Size size)
     {
-      DataBind();
+      // liés une fois, au premier dessin, et non à chaque repeinte (sélection à la souris)
+      if (!bound)
+        DataBind();
       g.Clear(BackColor);
       g.SmoothingMode = SmoothingMode.AntiAlias;
       if (ChartAreas.Count == 0)
