@@ -91,6 +91,22 @@ namespace Velrotor.Tests
     }
 
     [Fact]
+    public void OngletReglages_BoitierDebranche_Deconnecte()
+    {
+      using (var box = new Box())
+        Ui.Run(() =>
+        {
+          FormMain form = Ui.Connect();
+          box.Dispose();
+          string caption = null;
+          Ui.OnDialog(dialog => { caption = dialog.Text; dialog.Close(); });
+          Ui.Get<TabControl>(form, "tabControl1").SelectedIndex = 1;
+          Assert.True(Ui.Until(() => caption != null));
+          Assert.Equal("Connexion", Ui.Get<Button>(form, "btnConnexion").Text);
+        });
+    }
+
+    [Fact]
     public void JaugeDuLog_AfficheLePourcentageDuBoitier()
     {
       using (new Box())
@@ -127,6 +143,29 @@ namespace Velrotor.Tests
           box.Resume();
           Assert.True(Ui.Until(() => connexion.Text == "Déconnexion"));
           connexion.PerformClick();
+        });
+    }
+
+    [Fact]
+    public void ControleDeConnexion_DeconnecteQuandLeBoitierEstDebranche()
+    {
+      using (var box = new Box())
+        Ui.Run(() =>
+        {
+          FormMain form = Ui.Connect();
+          Ui.Get<Timer>(form, "timerSupervision").Stop();
+          Ui.Get<Timer>(form, "timerUiGraphiques").Stop();
+          // le port reste ouvert mais l'écriture échoue
+          box.Dispose();
+          string caption = null;
+          Ui.OnDialog(dialog => { caption = dialog.Text; dialog.Close(); });
+          var connexion = Ui.Get<Button>(form, "btnConnexion");
+          Assert.True(Ui.Until(() => connexion.Text == "Connexion", 15000));
+          Assert.Equal("Information Sysaria", caption);
+          // Reconnect retente le port 5 s après : il a disparu, la connexion reste fermée
+          object port = Ui.Get<object>(form, "_serialPort");
+          Assert.True(Ui.Until(() => Ui.Get<object>(form, "_serialPort") != port));
+          Assert.Equal("Connexion", connexion.Text);
         });
     }
   }

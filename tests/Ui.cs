@@ -137,6 +137,8 @@ namespace Velrotor.Tests
 
     public void Dispose()
     {
+      if (socat.HasExited)
+        return;
       Resume();
       Process.Start("kill", socat.Id.ToString()).WaitForExit();
       socat.WaitForExit();

@@ -159,9 +159,9 @@ namespace Velrotor
                 btnResetUsine.Enabled = true;
                 btnSendSetup.Enabled = true;
 
-                _serialPort.Write("GETSETUP#");
                 try
                 {
+                    _serialPort.Write("GETSETUP#");
                     string answer = _serialPort.ReadTo("#");
                     SetUiReglagesAsync(answer);
 
@@ -213,10 +213,10 @@ namespace Velrotor
         {
             if (_serialPort.IsOpen)
             {
-                _serialPort.DiscardInBuffer();
-                _serialPort.Write("GETSTATE#");
                 try 
                 { 
+                    _serialPort.DiscardInBuffer();
+                    _serialPort.Write("GETSTATE#");
                     string answer = _serialPort.ReadTo("#");
                     SetUiBoutonsAsync(answer);
                 }
@@ -473,9 +473,9 @@ namespace Velrotor
     {
         if(_serialPort != null && _serialPort.IsOpen)
         {
-            _serialPort.Write("CONNECTED#");
             try
             {
+                _serialPort.Write("CONNECTED#");
                 var connected = _serialPort.ReadTo("#");
                 if(connected == "CONNECTEDOK")
                 {
