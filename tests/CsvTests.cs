@@ -47,6 +47,12 @@ namespace Velrotor.Tests
         Assert.Equal(DBNull.Value, table.Rows[3]["chauffage secondaire"]);
         Assert.Equal(0f, table.Rows[5]["T araignee"]);
         Assert.Equal(4, Application.OpenForms.OfType<FormChart>().Count());
+
+        // choix annulé : rien n'est relu ni rouvert
+        Ui.OnDialog(dialog => dialog.Close());
+        Ui.Get<Button>(form, "btnLoadData").PerformClick();
+        Assert.Equal(2f, row["temps(sec)"]);
+        Assert.Equal(4, Application.OpenForms.OfType<FormChart>().Count());
       });
     }
 

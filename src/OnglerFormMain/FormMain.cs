@@ -305,14 +305,15 @@ namespace Velrotor
         /// <param name="dataPath"></param>
         private void DisplayGraph(String dataPath)
         {
-            bool pbImportCsv = false;
+            // pas de fichier choisi : rien à afficher
+            bool pbImportCsv = dataPath == null;
 
             if (dataPath != null)
             {
                 try
                 {
 
-                    if (dataTable.Rows.Count > 1)
+                    if (dataTable.Rows.Count > 0)
                     {
                         dataTable.Rows.Clear();
                         CreateTable();
