@@ -280,6 +280,8 @@ namespace Velrotor
                             catch (Exception ex)
                             {
                                 Console.WriteLine("Pb rework log au moment de l'écriture de fichier : " + ex.Message);
+                                // le log actif n'est pas remplacé par une copie incomplète
+                                throw;
                             }
 
                             rowNumber++;
