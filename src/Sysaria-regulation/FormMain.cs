@@ -60,7 +60,7 @@ namespace Velrotor
 
                 }
 
-                while (i <= nbOfRequest)
+                while (nbOfRequest > 0 && i <= nbOfRequest)
                 {
                     _serialPort.Write("GETCSVSAMPLE#");
                     csv = _serialPort.ReadTo("#");
@@ -148,7 +148,7 @@ namespace Velrotor
 
                 }
 
-                while (i <= nbOfRequest)
+                while (nbOfRequest > 0 && i <= nbOfRequest)
                 {
                     _serialPort.Write("GETLOGSAMPLE#");
                     csv = _serialPort.ReadTo("#");
