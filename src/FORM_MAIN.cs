@@ -67,6 +67,7 @@ namespace Velrotor
             catch
             {
                 Log.Information("pas de Reconnexion possible");
+                _serialPort.Dispose();
             }
         }
         public async System.Threading.Tasks.Task SetUiGraphiquesAsync()

@@ -69,6 +69,7 @@ namespace Velrotor
         catch (Exception ex)
         {
           Log.Error("Connexion impossible : " + ex.Message);
+          _serialPort?.Dispose();
           MessageBox.Show("Connexion impossible au port " + cmbSerialPorts.SelectedItem + "\n" + ex.Message, "Information Sysaria");
         }
       }
