@@ -67,7 +67,6 @@ namespace Velrotor
             catch
             {
                 Log.Information("pas de Reconnexion possible");
-                _serialPort.Dispose();
             }
         }
         public async System.Threading.Tasks.Task SetUiGraphiquesAsync()

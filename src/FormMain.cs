@@ -29,7 +29,16 @@ namespace Velrotor
       Log.Information("Connexion au port " + portName);
       _serialPort = new SerialPortStream(portName, 115200);
       _serialPort.ReadTimeout = 1000;
-      _serialPort.Open();
+      try
+      {
+        _serialPort.Open();
+      }
+      catch
+      {
+        // port occupé ou absent : le port créé est libéré (bouton et Reconnect)
+        _serialPort.Dispose();
+        throw;
+      }
 
       btnConnexion.Text = "Déconnexion";
       btnConnexion.BackColor = Color.OliveDrab;
@@ -69,7 +78,6 @@ namespace Velrotor
         catch (Exception ex)
         {
           Log.Error("Connexion impossible : " + ex.Message);
-          _serialPort?.Dispose();
           MessageBox.Show("Connexion impossible au port " + cmbSerialPorts.SelectedItem + "\n" + ex.Message, "Information Sysaria");
         }
       }
