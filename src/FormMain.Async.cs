@@ -2,21 +2,14 @@ using System;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 using Newtonsoft.Json.Linq;
-using System.Diagnostics;
-using System.Windows.Forms.DataVisualization.Charting;
-using Microsoft.VisualBasic;
-using System.Data.SqlClient;
-using System.Data.OleDb;
 using Serilog;
-using Serilog.Sinks.File;
-using RJCP.IO.Ports;
 
 namespace Velrotor
 {
     public partial class FormMain
     {
 
-        public async System.Threading.Tasks.Task SetUiSupervisionAsync(string answer)
+        public async Task SetUiSupervisionAsync(string answer)
         {
             await Wait(1000);
             Log.Debug("JSON Supervision reçu : " + answer);
@@ -49,7 +42,7 @@ namespace Velrotor
             await Task.Delay(delay);
         }
 
-        public async System.Threading.Tasks.Task Reconnect()
+        public async Task Reconnect()
         {
             await Wait(5000);
             try
@@ -69,14 +62,14 @@ namespace Velrotor
                 Log.Information("pas de Reconnexion possible");
             }
         }
-        public async System.Threading.Tasks.Task SetUiGraphiquesAsync()
+        public async Task SetUiGraphiquesAsync()
         {
             if (_serialPort != null && _serialPort.IsOpen)
             {
                 _serialPort.Write("GETLOGSIZE#");
                 await Wait(50);
                 String answer = _serialPort.ReadTo("#");
-                progressBarLog.Value = (int)Int16.Parse(answer);
+                progressBarLog.Value = Int16.Parse(answer);
                 answer += " %";
                 labelLogSize.Text = answer;
             }

@@ -1,18 +1,12 @@
-using Microsoft.Win32;
-using Newtonsoft.Json;
 using Serilog;
 using System;
 using System.Data;
-using System.IO.Ports;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 using Microsoft.VisualBasic.FileIO;
 using System.Collections.Generic;
 using System.IO;
 using Newtonsoft.Json.Linq;
-using RJCP.IO.Ports;
-using Serilog.Events;
-using File = System.IO.File;
 
 
 namespace Velrotor
@@ -336,7 +330,7 @@ namespace Velrotor
                             if (rowNumber == 0)
                             {
                                 //Processing row
-                                var fields = parser.ReadFields();
+                                parser.ReadFields();
                                 rowNumber++;
                                 continue;
                             }
@@ -359,7 +353,7 @@ namespace Velrotor
                         // ----------------------------------- mise à jour de la derniere colonne de la grille avec l'impact du chauffage sur la mesure
                         for (int i = 0; i < dataTable.Rows.Count; i++)
                         {
-                            dataTable.Rows[i]["différence Primaire/Ambiance"] = (Convert.ToSingle(Convert.ToDouble(dataTable.Rows[i]["T ambiance"]) - Convert.ToDouble(dataTable.Rows[i]["T primaire"])));
+                            dataTable.Rows[i]["différence Primaire/Ambiance"] = Convert.ToSingle(Convert.ToDouble(dataTable.Rows[i]["T ambiance"]) - Convert.ToDouble(dataTable.Rows[i]["T primaire"]));
                         }
 
                     }

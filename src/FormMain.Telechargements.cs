@@ -1,13 +1,8 @@
-using RJCP.IO.Ports;
 using Serilog;
 using System;
-using System.Drawing.Imaging;
 using System.IO;
-using System.IO.Ports;
 using System.Threading.Tasks;
 using System.Windows.Forms;
-using System.Windows.Forms.DataVisualization.Charting;
-using Microsoft.VisualBasic.FileIO;
 
 namespace Velrotor
 {
@@ -29,7 +24,7 @@ namespace Velrotor
                 progressBarCsv.Maximum = short.Parse(csvSize);
                 Log.Information("Nb de ligne csv : " + csvSize);
 
-                int nbOfRequest = Convert.ToInt16(short.Parse(csvSize) / 10);
+                int nbOfRequest = short.Parse(csvSize) / 10;
                 int i = 0;
                 _serialPort.Write("GETCSVHEADER#");
                 string csv = _serialPort.ReadTo("#");
@@ -38,7 +33,7 @@ namespace Velrotor
                 progressBarCsv.Increment(10);
                 File.AppendAllText(filePath, csv);
                 Log.Information("Header csv reçu");
-                Log.Debug(csv.ToString());
+                Log.Debug(csv);
 
                 // si nb de csv < 10
                 if (nbOfRequest == 0)
@@ -122,10 +117,10 @@ namespace Velrotor
                 progressBarCsv.Increment(10);
                 File.AppendAllText(filePath, csv);
                 Log.Information("Header csv reçu");
-                Log.Debug(csv.ToString());
+                Log.Debug(csv);
 
 
-                int nbOfRequest = Convert.ToInt16(short.Parse(csvSize) / 10);
+                int nbOfRequest = short.Parse(csvSize) / 10;
                 int i = 0;
 
                 // si nb de csv < 10
