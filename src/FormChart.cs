@@ -50,7 +50,7 @@ namespace Velrotor
       chartArea.AxisX.ScrollBar.LineColor = Color.LightGray;
       chartArea.AxisY.ScrollBar.LineColor = Color.LightGray;
       TextAnnotation textAnnotation = new TextAnnotation();
-      textAnnotation.Text = "fichier : " + System.IO.Path.GetFileName(path);
+      textAnnotation.Text = "fichier : " + Path.GetFileName(path);
       textAnnotation.AnchorX = 50.0;
       textAnnotation.AnchorY = 9.0;
       textAnnotation.Alignment = ContentAlignment.BottomCenter;
@@ -75,16 +75,16 @@ namespace Velrotor
         series.MarkerSize = 9;
         series.MarkerColor = Color.CornflowerBlue;
         series.LegendText = "Différence Primaire / Ambiance";
-        Series series2 = new Series();
-        series2.XValueMember = dataTable.Columns[0].ColumnName;
-        series2.YValueMembers = dataTable.Columns["ventilation"].ColumnName;
-        series2.MarkerSize = 14;
-        series2.ChartType = SeriesChartType.Point;
-        series2.MarkerStyle = MarkerStyle.Circle;
-        series2.IsVisibleInLegend = true;
-        series2.MarkerColor = Color.Crimson;
-        series2.LegendText = "Ventilation ON";
-        chart1.Series.Add(series2);
+        Series seriesVentilation = new Series();
+        seriesVentilation.XValueMember = dataTable.Columns[0].ColumnName;
+        seriesVentilation.YValueMembers = dataTable.Columns["ventilation"].ColumnName;
+        seriesVentilation.MarkerSize = 14;
+        seriesVentilation.ChartType = SeriesChartType.Point;
+        seriesVentilation.MarkerStyle = MarkerStyle.Circle;
+        seriesVentilation.IsVisibleInLegend = true;
+        seriesVentilation.MarkerColor = Color.Crimson;
+        seriesVentilation.LegendText = "Ventilation ON";
+        chart1.Series.Add(seriesVentilation);
         chart1.Series.Add(series);
         chart1.Update();
       }
@@ -101,29 +101,29 @@ namespace Velrotor
         chartArea.AxisY.Maximum = 50.0;
         for (int i = 1; i < 5; i++)
         {
-          Series series3 = new Series();
-          series3.XValueMember = dataTable.Columns[0].ColumnName;
-          series3.YValueMembers = dataTable.Columns[i].ColumnName;
-          series3.ChartType = SeriesChartType.Point;
-          series3.IsVisibleInLegend = true;
-          series3.MarkerSize = 9;
+          Series seriesTemperature = new Series();
+          seriesTemperature.XValueMember = dataTable.Columns[0].ColumnName;
+          seriesTemperature.YValueMembers = dataTable.Columns[i].ColumnName;
+          seriesTemperature.ChartType = SeriesChartType.Point;
+          seriesTemperature.IsVisibleInLegend = true;
+          seriesTemperature.MarkerSize = 9;
           if (i == 1)
           {
-            series3.LegendText = "T Ambiance";
+            seriesTemperature.LegendText = "T Ambiance";
           }
           else if (i == 2)
           {
-            series3.LegendText = "T Primaire";
+            seriesTemperature.LegendText = "T Primaire";
           }
           else if (i == 3)
           {
-            series3.LegendText = "T Secondaire";
+            seriesTemperature.LegendText = "T Secondaire";
           }
           else if (i == 4)
           {
-            series3.LegendText = "T Araignée";
+            seriesTemperature.LegendText = "T Araignée";
           }
-          chart1.Series.Add(series3);
+          chart1.Series.Add(seriesTemperature);
         }
       }
       else if (graphType == 3)
@@ -137,46 +137,46 @@ namespace Velrotor
         chartArea.AxisY.Title = "Températures (°C)";
         chartArea.AxisY.Minimum = -20.0;
         chartArea.AxisY.Maximum = 50.0;
-        Series series4 = new Series();
-        series4.XValueMember = dataTable.Columns[0].ColumnName;
-        series4.YValueMembers = dataTable.Columns["Point de rosee"].ColumnName;
-        series4.ChartType = SeriesChartType.Point;
-        series4.IsVisibleInLegend = true;
-        series4.MarkerStyle = MarkerStyle.Circle;
-        series4.MarkerSize = 10;
-        series4.MarkerColor = Color.DeepSkyBlue;
-        series4.LegendText = "Point de Rosée";
-        Series series5 = new Series();
-        series5.XValueMember = dataTable.Columns[0].ColumnName;
-        series5.YValueMembers = dataTable.Columns["T secondaire"].ColumnName;
-        series5.MarkerSize = 11;
-        series5.ChartType = SeriesChartType.Point;
-        series5.MarkerStyle = MarkerStyle.Circle;
-        series5.IsVisibleInLegend = true;
-        series5.MarkerColor = Color.Gold;
-        series5.LegendText = "T Secondaire";
-        Series series6 = new Series();
-        series6.XValueMember = dataTable.Columns[0].ColumnName;
-        series6.YValueMembers = dataTable.Columns["chauffage secondaire"].ColumnName;
-        series6.MarkerSize = 6;
-        series6.ChartType = SeriesChartType.Point;
-        series6.MarkerStyle = MarkerStyle.Circle;
-        series6.IsVisibleInLegend = true;
-        series6.MarkerColor = Color.Crimson;
-        series6.LegendText = "Chauffage Secondaire ON";
-        Series series7 = new Series();
-        series7.XValueMember = dataTable.Columns[0].ColumnName;
-        series7.YValueMembers = dataTable.Columns["chauffage correcteur"].ColumnName;
-        series7.MarkerSize = 15;
-        series7.ChartType = SeriesChartType.Point;
-        series7.MarkerStyle = MarkerStyle.Circle;
-        series7.IsVisibleInLegend = true;
-        series7.MarkerColor = Color.DarkOliveGreen;
-        series7.LegendText = "Chauffage Correcteur ON";
-        chart1.Series.Add(series7);
-        chart1.Series.Add(series4);
-        chart1.Series.Add(series5);
-        chart1.Series.Add(series6);
+        Series seriesRosee = new Series();
+        seriesRosee.XValueMember = dataTable.Columns[0].ColumnName;
+        seriesRosee.YValueMembers = dataTable.Columns["Point de rosee"].ColumnName;
+        seriesRosee.ChartType = SeriesChartType.Point;
+        seriesRosee.IsVisibleInLegend = true;
+        seriesRosee.MarkerStyle = MarkerStyle.Circle;
+        seriesRosee.MarkerSize = 10;
+        seriesRosee.MarkerColor = Color.DeepSkyBlue;
+        seriesRosee.LegendText = "Point de Rosée";
+        Series seriesSecondaire = new Series();
+        seriesSecondaire.XValueMember = dataTable.Columns[0].ColumnName;
+        seriesSecondaire.YValueMembers = dataTable.Columns["T secondaire"].ColumnName;
+        seriesSecondaire.MarkerSize = 11;
+        seriesSecondaire.ChartType = SeriesChartType.Point;
+        seriesSecondaire.MarkerStyle = MarkerStyle.Circle;
+        seriesSecondaire.IsVisibleInLegend = true;
+        seriesSecondaire.MarkerColor = Color.Gold;
+        seriesSecondaire.LegendText = "T Secondaire";
+        Series seriesChauffageSecondaire = new Series();
+        seriesChauffageSecondaire.XValueMember = dataTable.Columns[0].ColumnName;
+        seriesChauffageSecondaire.YValueMembers = dataTable.Columns["chauffage secondaire"].ColumnName;
+        seriesChauffageSecondaire.MarkerSize = 6;
+        seriesChauffageSecondaire.ChartType = SeriesChartType.Point;
+        seriesChauffageSecondaire.MarkerStyle = MarkerStyle.Circle;
+        seriesChauffageSecondaire.IsVisibleInLegend = true;
+        seriesChauffageSecondaire.MarkerColor = Color.Crimson;
+        seriesChauffageSecondaire.LegendText = "Chauffage Secondaire ON";
+        Series seriesChauffageCorrecteur = new Series();
+        seriesChauffageCorrecteur.XValueMember = dataTable.Columns[0].ColumnName;
+        seriesChauffageCorrecteur.YValueMembers = dataTable.Columns["chauffage correcteur"].ColumnName;
+        seriesChauffageCorrecteur.MarkerSize = 15;
+        seriesChauffageCorrecteur.ChartType = SeriesChartType.Point;
+        seriesChauffageCorrecteur.MarkerStyle = MarkerStyle.Circle;
+        seriesChauffageCorrecteur.IsVisibleInLegend = true;
+        seriesChauffageCorrecteur.MarkerColor = Color.DarkOliveGreen;
+        seriesChauffageCorrecteur.LegendText = "Chauffage Correcteur ON";
+        chart1.Series.Add(seriesChauffageCorrecteur);
+        chart1.Series.Add(seriesRosee);
+        chart1.Series.Add(seriesSecondaire);
+        chart1.Series.Add(seriesChauffageSecondaire);
         chart1.Update();
       }
       else
@@ -204,26 +204,26 @@ namespace Velrotor
           chartArea.AxisY2.Minimum = 800.0;
           chartArea.AxisY2.Maximum = 1300.0;
         }
-        Series series8 = new Series();
-        series8.XValueMember = dataTable.Columns[0].ColumnName;
-        series8.YValueMembers = dataTable.Columns["Humidite"].ColumnName;
-        series8.ChartType = SeriesChartType.Point;
+        Series seriesHumidite = new Series();
+        seriesHumidite.XValueMember = dataTable.Columns[0].ColumnName;
+        seriesHumidite.YValueMembers = dataTable.Columns["Humidite"].ColumnName;
+        seriesHumidite.ChartType = SeriesChartType.Point;
         chartArea.AxisY.Title = "Humidité relative (%)";
         chartArea.AxisY2.MajorGrid.Enabled = false;
-        series8.IsVisibleInLegend = true;
-        series8.LegendText = "Humidité";
-        Series series9 = new Series();
-        series9.YAxisType = AxisType.Secondary;
-        series9.XValueMember = dataTable.Columns[0].ColumnName;
-        series9.YValueMembers = dataTable.Columns["Pression"].ColumnName;
-        series9.ChartType = SeriesChartType.Point;
+        seriesHumidite.IsVisibleInLegend = true;
+        seriesHumidite.LegendText = "Humidité";
+        Series seriesPression = new Series();
+        seriesPression.YAxisType = AxisType.Secondary;
+        seriesPression.XValueMember = dataTable.Columns[0].ColumnName;
+        seriesPression.YValueMembers = dataTable.Columns["Pression"].ColumnName;
+        seriesPression.ChartType = SeriesChartType.Point;
         chartArea.AxisY2.Title = "Pression (hPa)";
         chartArea.AxisY2.Interval = 2.0;
         chartArea.AxisY2.LabelStyle.Format = "{0}";
-        series9.IsVisibleInLegend = true;
-        series9.LegendText = dataTable.Columns["Pression"].ColumnName;
-        chart1.Series.Add(series9);
-        chart1.Series.Add(series8);
+        seriesPression.IsVisibleInLegend = true;
+        seriesPression.LegendText = dataTable.Columns["Pression"].ColumnName;
+        chart1.Series.Add(seriesPression);
+        chart1.Series.Add(seriesHumidite);
       }
     }
 
@@ -250,10 +250,10 @@ namespace Velrotor
 
     private void ButtonExport_Click(object sender, EventArgs e)
     {
-      string text = SaveFile();
-      if (text != null)
+      string filePath = SaveFile();
+      if (filePath != null)
       {
-        chart1.SaveImage(text, ChartImageFormat.Png);
+        chart1.SaveImage(filePath, ChartImageFormat.Png);
       }
     }
 
@@ -343,7 +343,7 @@ namespace Velrotor
       Controls.Add(panelGraphBottom);
       Icon = (Icon)resources.GetObject("$this.Icon");
       Margin = new Padding(2);
-      base.Name = "FormChart";
+      Name = "FormChart";
       Text = "Graphique Sysaria";
       ((System.ComponentModel.ISupportInitialize)chart1).EndInit();
       panelGraphBottom.ResumeLayout(false);

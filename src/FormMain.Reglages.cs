@@ -1,7 +1,6 @@
 using Newtonsoft.Json.Linq;
 using Serilog;
 using System;
-using System.Diagnostics;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 
